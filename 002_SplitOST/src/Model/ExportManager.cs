@@ -4,6 +4,7 @@ using System.Data;
 using System.Windows.Forms;
 using TORTEZA.SysMessagingItems;
 using TORTEZA.Writer;
+using CreateParams = TORTEZA.Writer.CreateParams;
 using Microsoft.Win32;
 using SysFramework.Tools;
 using Split_OST.Common;

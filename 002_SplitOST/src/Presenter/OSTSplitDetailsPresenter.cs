@@ -1,13 +1,11 @@
 using System;
-using Split_OST.Common.EventHandler;
-using Split_OST.Common.Constants;
+using static Split_OST.Common.Constants;
 using Split_OST.View;
 using Split_OST.IView;
 using TORTEZA.Writer;
 
 using Split_OST.Model;
 using Split_OST.Common;
-using TORTEZA.Common.Number;
 namespace Split_OST.Presenter
 {
     /// <summary>

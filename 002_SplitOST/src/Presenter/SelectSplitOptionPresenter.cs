@@ -1,6 +1,5 @@
 using System;
-using Split_OST.Common.EventHandler;
-using Split_OST.Common.Constants;
+using static Split_OST.Common.Constants;
 using Split_OST.View;
 using Split_OST.IView;
 

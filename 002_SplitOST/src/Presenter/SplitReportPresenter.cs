@@ -1,11 +1,9 @@
 using System;
-using Split_OST.Common.EventHandler;
-using Split_OST.Common.Constants;
+using static Split_OST.Common.Constants;
 using Split_OST.Common;
 using Split_OST.View;
 using Split_OST.IView;
 using TORTEZA.Writer;
-using TORTEZA.Common.Number;
 
 
 

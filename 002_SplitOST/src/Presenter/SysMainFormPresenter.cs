@@ -5,7 +5,7 @@ using Microsoft.Win32;
 
 using Split_OST.Model;
 using Split_OST.Common;
-using Split_OST.Common.Constants;
+using static Split_OST.Common.Constants;
 namespace Split_OST.Presenter
 {
     /// <summary>

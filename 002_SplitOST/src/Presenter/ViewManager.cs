@@ -1,7 +1,7 @@
 using System.Collections;
 
 using Split_OST.Common;
-using Split_OST.Common.Constants;
+using static Split_OST.Common.Constants;
 using Split_OST.IView;
 using Split_OST.View;
 
