@@ -26,6 +26,7 @@ namespace Stubs
         private readonly long m_lSizeLimit;
         private int m_iFileNumber = 1;
         private FileStream m_objFile;
+        private long m_lFileLength;
 
         public event ExportSuccess OnExportSuccess;
         public event ExportFileNameChanged onExportFileNameChanged;
@@ -37,7 +38,16 @@ namespace Stubs
         {
             m_strFirstPath = p_objParams.p_strPath.Replace('\\', Path.DirectorySeparatorChar);
             m_lSizeLimit = p_objParams.SizeLimit;
-            m_objFile = new FileStream(m_strFirstPath, FileMode.Create, FileAccess.Write, FileShare.Read);
+            m_objFile = Open(m_strFirstPath);
+        }
+
+        /// <summary>
+        /// Unbuffered, so that a write that finds the disk full fails at once and leaves nothing
+        /// pending.
+        /// </summary>
+        private static FileStream Open(string p_strPath)
+        {
+            return new FileStream(p_strPath, FileMode.Create, FileAccess.Write, FileShare.Read, 1);
         }
 
         public bool AddItem(Folder p_objFolder, CreateParams p_objCreateParams)
@@ -47,7 +57,7 @@ namespace Stubs
             try
             {
                 objRecord = Record(p_objFolder, objItem);
-                if (m_objFile.Length > 0 && m_objFile.Length + objRecord.Length > m_lSizeLimit)
+                if (m_lFileLength > 0 && m_lFileLength + objRecord.Length > m_lSizeLimit)
                     NextFile();
             }
             catch (IOException)
@@ -55,26 +65,22 @@ namespace Stubs
                 return false;
             }
 
-            long lStart = m_objFile.Length;
             while (true)
             {
                 try
                 {
                     m_objFile.Write(objRecord, 0, objRecord.Length);
-                    m_objFile.Flush();
+                    m_lFileLength += objRecord.Length;
                     break;
                 }
                 catch (IOException objEx) when ((objEx.HResult & 0xFFFF) == 39 || (objEx.HResult & 0xFFFF) == 112)
                 {
                     // ERROR_HANDLE_DISK_FULL or ERROR_DISK_FULL: drop what part of the record was
                     // written, then go on only if the handler says so.
-                    try
+                    if (m_objFile.CanSeek)
                     {
-                        m_objFile.Seek(lStart, SeekOrigin.Begin);
-                        m_objFile.SetLength(lStart);
-                    }
-                    catch (IOException)
-                    {
+                        m_objFile.Seek(m_lFileLength, SeekOrigin.Begin);
+                        m_objFile.SetLength(m_lFileLength);
                     }
                     DiskFullContinue = false;
                     if (OnExportDriveFull != null)
@@ -104,7 +110,8 @@ namespace Stubs
             m_iFileNumber++;
             string strNext = Path.Combine(Path.GetDirectoryName(m_strFirstPath),
                 Path.GetFileNameWithoutExtension(m_strFirstPath) + "_" + m_iFileNumber + Path.GetExtension(m_strFirstPath));
-            m_objFile = new FileStream(strNext, FileMode.Create, FileAccess.Write, FileShare.Read);
+            m_objFile = Open(strNext);
+            m_lFileLength = 0;
 
             ExportFileInfo objFileInfo = new ExportFileInfo();
             objFileInfo.OriginalFileName = m_strFirstPath;
