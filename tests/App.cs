@@ -93,9 +93,11 @@ namespace Split_OST.Tests
             return objShown;
         }
 
+        private static readonly string TempFolder = Path.Combine(Path.GetTempPath(), "Split_OST.Tests");
+
         internal static string NewFolder()
         {
-            string strFolder = Path.Combine(Path.GetTempPath(), "Split_OST.Tests", Guid.NewGuid().ToString("N"));
+            string strFolder = Path.Combine(TempFolder, Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(strFolder);
             return strFolder;
         }
@@ -144,6 +146,7 @@ namespace Split_OST.Tests
             m_bStop = true;
             Form.Invoke((Action)Form.Close);
             m_objUiThread.Join();
+            Directory.Delete(TempFolder, true);
         }
     }
 }
