@@ -13,10 +13,14 @@ namespace Split_OST.View
         internal ComboBox cmbUnit;
         internal Label lblMessage;
 
-        internal SelectSize()
+        internal SelectSize() : this("Size of each .pst file:")
+        {
+        }
+
+        protected SelectSize(string p_strCaption)
         {
             Size = new Size(560, 150);
-            Controls.Add(new Label { Text = "Size of each .pst file:", Location = new Point(0, 5), AutoSize = true });
+            Controls.Add(new Label { Text = p_strCaption, Location = new Point(0, 5), AutoSize = true });
             txtSize = new TextBox { Location = new Point(0, 25), Width = 120 };
             cmbUnit = new ComboBox { DropDownStyle = ComboBoxStyle.DropDownList, Location = new Point(130, 25), Width = 150 };
             cmbUnit.Items.AddRange(new object[] { "Megabytes (MB)", "Gigabytes (GB)" });
@@ -25,7 +29,7 @@ namespace Split_OST.View
             Controls.AddRange(new Control[] { txtSize, cmbUnit, lblMessage });
         }
 
-        public bool validateData()
+        public virtual bool validateData()
         {
             long lSize;
             if (!long.TryParse(txtSize.Text, out lSize) || lSize <= 0)
