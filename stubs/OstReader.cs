@@ -127,7 +127,7 @@ namespace Stubs
                 if (!objMatch.Success)
                     continue;
                 if (m_bStop)
-                    return;
+                    break;
                 RaiseItem(objMatch.Groups[1].Value, strDirectory);
                 uiCount++;
             }

@@ -96,6 +96,7 @@ namespace Split_OST.Tests
             var objReport = App.Report(strFolder);
             Assert.Equal(50, objReport.Skip(1).Sum(r => int.Parse(r[r.Length - 2])));
             Assert.DoesNotContain(objReport, r => r[0] == "Inbox");
+            Assert.DoesNotContain(objReport.Skip(1), r => int.Parse(r[r.Length - 1]) < 0);
         }
 
         [Fact]
@@ -119,6 +120,7 @@ namespace Split_OST.Tests
             Assert.Equal(Personal, Assert.Single(objFailures.Skip(1))[0]);
             var objReport = App.Report(strFolder);
             Assert.Equal("0", App.Cell(objReport, Personal, "enron_2.pst"));
+            Assert.Equal("1", App.Cell(objReport, Personal, "Difference"));
             Assert.DoesNotContain(objReport, r => r[0].EndsWith("Sent Items"));
         }
     }
