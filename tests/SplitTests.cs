@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using Split_OST.Common;
 using Xunit;
 
 namespace Split_OST.Tests
@@ -25,11 +26,12 @@ namespace Split_OST.Tests
         [Fact]
         public void SplitBySize_GoesOnInANewFileAtTheLimit_AndReportsEachFileWithTotals()
         {
-            string strFolder = m_objApp.Split("Split By Size", App.Pst, d =>
+            Action<ViewDTO> objOneMegabyte = d =>
             {
                 d.m_objSelectSizeDTO.SplitSize = 1;
                 d.m_objSelectSizeDTO.SelectedSizeFormat = "Megabytes (MB)";
-            });
+            };
+            string strFolder = m_objApp.Split("Split By Size", App.Pst, objOneMegabyte);
 
             var objReport = App.Report(strFolder);
             string[] strFiles = objReport[0].Skip(3).Take(objReport[0].Length - 5).ToArray();
@@ -45,6 +47,15 @@ namespace Split_OST.Tests
                 Assert.Equal(iTotal, int.Parse(strRow[strRow.Length - 2]));
                 Assert.Equal(int.Parse(strRow[2]) - iTotal, int.Parse(strRow[strRow.Length - 1]));
             }
+
+            // Again into the same folder, named as a share, whose free space is not measured: the
+            // files already there are kept, and the report counts the new ones under their names.
+            m_objApp.Split("Split By Size", App.Pst, objOneMegabyte, "\\" + strFolder.Replace('/', '\\'));
+            objReport = App.Report(strFolder);
+            Assert.Equal(new[] { "enron(1).pst", "enron(1)_2.pst" }, objReport[0].Skip(3).Take(2));
+            Assert.True(Exists(strFolder, "enron(1)_2.pst") && Exists(strFolder, "enron_2.pst"));
+            Assert.NotEqual("0", App.Cell(objReport, Personal, "enron(1)_2.pst"));
+            Assert.False(Exists(strFolder, "FailReport.csv"));
         }
 
         [Fact]

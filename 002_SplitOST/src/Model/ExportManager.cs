@@ -150,9 +150,10 @@ namespace Split_OST.Model
             string strChangedFileName = string.Empty;
             try
             {
-                // A name that was never renamed maps to itself.
+                // A name that was never renamed maps to itself; a renamed file's own renames are
+                // followed.
                 if (m_dicChangedFileNames.ContainsKey(p_strOriginalFileName))
-                { strChangedFileName = m_dicChangedFileNames[p_strOriginalFileName]; }
+                { strChangedFileName = getChangedFileName(m_dicChangedFileNames[p_strOriginalFileName]); }
                 else { strChangedFileName = p_strOriginalFileName; }
             }
             catch (Exception ex)
@@ -251,9 +252,9 @@ namespace Split_OST.Model
             try
             {
                 string strDrive = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath;
-                // The first three characters are taken as the drive root, such as C:\, so the
-                // destination must be a lettered drive path. A shorter or UNC path ends in the
-                // catch and returns false.
+                // The first three characters are taken as the drive root, such as C:\, so only a
+                // lettered drive path is measured. A shorter or UNC path ends in the catch, and
+                // the writer is then created without the check.
                 strDrive = strDrive.Substring(0, 3);
                 System.IO.DriveInfo diskInfo = new System.IO.DriveInfo(strDrive);
                 // Space is checked on the destination drive only, against a fixed byte margin. At
@@ -283,6 +284,7 @@ namespace Split_OST.Model
             catch (Exception ex)
             {
                 Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "checkForDriveFull", " Exception :" + ex);
+                bProceed = true;
             }
             return bProceed;
         }
@@ -302,6 +304,7 @@ namespace Split_OST.Model
             string strClassName = "";
             string strDllFileName = "";
             string strDllFilePath = string.Empty;
+            string strRequestedFileName = p_strPSTFileName;
             IWriter objWriter = null;
             try
             {
@@ -323,19 +326,17 @@ namespace Split_OST.Model
                 string strFullPath = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath + "\\" + p_strPSTFileName;
                 #region Check Path
                 // Long full paths are cut back to 245 characters. For example, a 200-character
-                // destination leaves 45 characters for the file name, and the extension is
-                // appended again after the cut.
+                // destination leaves 40 characters for the name before its extension, and the
+                // extension is appended again after the cut.
                 if (strFullPath.Length >= 245)
                 {
                     try
                     {
-                        string strTempFileName = System.IO.Path.GetFileName(strFullPath);
+                        string strTempFileName = System.IO.Path.GetFileNameWithoutExtension(strFullPath);
                         string strTempFileExtn = System.IO.Path.GetExtension(strFullPath);
 
                         int iPathLength = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath.Length;
-                        int iLeftFileNameLength = 245 - iPathLength;
-                        // The kept part of the name still holds its original extension, so after
-                        // the append the extension can appear twice.
+                        int iLeftFileNameLength = 245 - iPathLength - 1 - strTempFileExtn.Length;
                         strTempFileName = strTempFileName.Substring(0, iLeftFileNameLength);
                         p_strPSTFileName = strTempFileName + strTempFileExtn;
                         strFullPath = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath + "\\" + p_strPSTFileName;
@@ -350,9 +351,12 @@ namespace Split_OST.Model
                 #endregion
 
 
-                // The name is then made unique on disk. The writer's file name can therefore
-                // differ from the dictionary key that the split methods use.
+                // The name is then made unique on disk. A name that differs from the one asked
+                // for is recorded as a rename, so the split methods' report column and counts
+                // follow the file written.
                 p_strPSTFileName = CheckPSTFileExist(p_strPSTFileName);
+                if (p_strPSTFileName != strRequestedFileName)
+                    m_dicChangedFileNames[strRequestedFileName] = p_strPSTFileName;
                 if (diskFree)
                 {
                     objWriter = (IWriter)CommonMethods.CreateWriterObject(
@@ -434,7 +438,7 @@ namespace Split_OST.Model
                     if (!m_objDicWriterList.ContainsKey(strPSTFileName))
                     {
                         objWriter = CreateWriterObject(strPSTFileName, iSplitSize);
-                        AddColumnInReportDT(strPSTFileName, typeof(int), 0);
+                        AddColumnInReportDT(getChangedFileName(strPSTFileName), typeof(int), 0);
                         m_objDicWriterList.Add(strPSTFileName, objWriter);
                     }
                     else if (m_objDicWriterList.ContainsKey(strPSTFileName))
@@ -465,7 +469,7 @@ namespace Split_OST.Model
                     if (!m_objDicWriterList.ContainsKey(strPSTFileName))
                     {
                         objWriter = CreateWriterObject(strPSTFileName, iSplitSize);
-                        AddColumnInReportDT(strPSTFileName, typeof(int), 0);
+                        AddColumnInReportDT(getChangedFileName(strPSTFileName), typeof(int), 0);
                         m_objDicWriterList.Add(strPSTFileName, objWriter);
                     }
                     else if (m_objDicWriterList.ContainsKey(strPSTFileName))
@@ -536,7 +540,7 @@ namespace Split_OST.Model
                         objWriter = CreateWriterObject(strPSTFileName, iSplitSize);
 
                         //add the column In Report DataTable.
-                        AddColumnInReportDT(strPSTFileName, typeof(int), 0);
+                        AddColumnInReportDT(getChangedFileName(strPSTFileName), typeof(int), 0);
                         m_objDicWriterList.Add(p_objItemDateTime.Year.ToString(), objWriter);
                     }
                     else if (m_objDicWriterList.ContainsKey(p_objItemDateTime.Year.ToString()))
@@ -665,7 +669,7 @@ namespace Split_OST.Model
                         iSplitSize = m_objViewDTO.m_objSelectSizeDTO.SplitSize * 1024L * 1024L * 1024L;
                     }
                     objWriter = CreateWriterObject(strPSTFileName, iSplitSize);
-                    AddColumnInReportDT(strPSTFileName, typeof(int), 0);
+                    AddColumnInReportDT(getChangedFileName(strPSTFileName), typeof(int), 0);
                     m_objDicWriterList.Add(strPSTFileName, objWriter);
                 }
                 else if (m_objDicWriterList.ContainsKey(strPSTFileName))
@@ -758,7 +762,7 @@ namespace Split_OST.Model
                     if (m_objWriter != null)
                         m_objWriter.Release();
                     objWriter = CreateWriterObject(strPSTFileName, iSplitSize);
-                    AddColumnInReportDT(strPSTFileName, typeof(int), 0);
+                    AddColumnInReportDT(getChangedFileName(strPSTFileName), typeof(int), 0);
                     m_objDicWriterList.Add(p_objFolder.m_folderPath, objWriter);
                 }
                 else if (m_objDicWriterList.ContainsKey(p_objFolder.m_folderPath))
