@@ -116,9 +116,7 @@ namespace Split_OST.Model
             {
                 if (!File.Exists(p_strDLLFullPathToLoad))
                 {
-                    // Returns a boxed false, not null, for a missing file, so callers that only
-                    // check for null will take this result as a writer.
-                    return false;
+                    return null;
                 }
 
                 // LoadFrom locks the file and keeps the assembly loaded for the life of the

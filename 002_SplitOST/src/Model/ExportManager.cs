@@ -583,27 +583,27 @@ namespace Split_OST.Model
                 string regPath = @"SOFTWARE\Microsoft\Office\11.0\Outlook";
                 RegistryKey rKey = Registry.LocalMachine.OpenSubKey(regPath, false);
                 if (rKey != null)
-                { outlookFormat = "11.0"; }
+                { outlookFormat = "11.0"; rKey.Close(); }
 
                 regPath = @"SOFTWARE\Microsoft\Office\12.0\Outlook";
                 rKey = Registry.LocalMachine.OpenSubKey(regPath, false);
                 if (rKey != null)
-                { outlookFormat = "12.0"; }
+                { outlookFormat = "12.0"; rKey.Close(); }
 
                 regPath = @"SOFTWARE\Microsoft\Office\14.0\Outlook";
                 rKey = Registry.LocalMachine.OpenSubKey(regPath, false);
                 if (rKey != null)
-                { outlookFormat = "14.0"; }
+                { outlookFormat = "14.0"; rKey.Close(); }
 
                 regPath = @"SOFTWARE\Microsoft\Office\15.0\Outlook";
                 rKey = Registry.LocalMachine.OpenSubKey(regPath, false);
                 if (rKey != null)
-                { outlookFormat = "15.0"; }
+                { outlookFormat = "15.0"; rKey.Close(); }
 
                 regPath = @"SOFTWARE\Microsoft\Office\16.0\Outlook";
                 rKey = Registry.LocalMachine.OpenSubKey(regPath, false);
                 if (rKey != null)
-                { outlookFormat = "16.0"; }
+                { outlookFormat = "16.0"; rKey.Close(); }
 
                 // The registry probes run from oldest to newest and each hit overwrites the last,
                 // so the newest installed version decides the limit. With none found, the lower

@@ -191,6 +191,7 @@ namespace Split_OST.Model
                         
                     }
                 }
+                retVal = true;
             }
             catch (Exception exp)
             {
@@ -206,8 +207,7 @@ namespace Split_OST.Model
                 }
                
             }
-            // retVal is never set to true, so callers always get false. Use OnScanCompletion for
-            // the outcome instead.
+            // False when an exception ended the loop early.
             return retVal;
         }
 

@@ -151,6 +151,7 @@ namespace Split_OST.Presenter
                                  break;
                          }
                      }
+                     outlookReg.Close();
                  }
                  registryPath = @"SOFTWARE\Microsoft\Office\12.0\Outlook";
                  outlookReg = Registry.LocalMachine.OpenSubKey(registryPath, false);
@@ -172,6 +173,7 @@ namespace Split_OST.Presenter
                                  break;
                          }
                      }
+                     outlookReg.Close();
                  }
                  registryPath = @"SOFTWARE\Microsoft\Office\14.0\Outlook";
                  outlookReg = Registry.LocalMachine.OpenSubKey(registryPath, false);
@@ -193,6 +195,7 @@ namespace Split_OST.Presenter
                                  break;
                          }
                      }
+                     outlookReg.Close();
                  }
                  // The 11.0, 12.0 and 14.0 keys are always read, and a later hit overwrites an
                  // earlier one. The 15.0 and 16.0 keys are read only while no Bitness value has
@@ -219,6 +222,7 @@ namespace Split_OST.Presenter
                                      break;
                              }
                          }
+                         outlookReg.Close();
                      }
                  }
                  if (string.IsNullOrEmpty(strOutVersion))
@@ -243,6 +247,7 @@ namespace Split_OST.Presenter
                                      break;
                              }
                          }
+                         outlookReg.Close();
                      }
                  }
              }
