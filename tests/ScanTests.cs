@@ -75,12 +75,15 @@ namespace Split_OST.Tests
             string strLog = Path.Combine(Path.GetDirectoryName(typeof(Manager).Assembly.Location), "Logs", "Logs.log");
             int iLines = File.Exists(strLog) ? File.ReadAllLines(strLog).Length : 0;
 
+            // The report goes to a folder that is not there, so writing it fails.
+            ViewDTO.ViewDTOInstance.m_objSelectOstFileInfoDTO.SelectedDestPath = Path.Combine(App.NewFolder(), "missing");
             OSTSplitDetailsPresenter objPresenter = new OSTSplitDetailsPresenter();
             m_objApp.Ui(() => objPresenter.LoadForm(Constants.ViewNames.SplitReport));
             objPresenter.ScanFile(Path.Combine(App.NewFolder(), "missing.ost"));
 
-            string strLine = File.ReadAllLines(strLog).Skip(iLines).First(l => l.Contains("SplitReportPresenter"));
-            Assert.Matches(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\.\d{3} ERROR SplitReportPresenter\.m_objManager_OnScanCompletion\(\): Split process completed$", strLine);
+            var objLines = File.ReadAllLines(strLog).Skip(iLines).Where(l => l.Contains("SplitReportPresenter")).ToList();
+            Assert.Matches(@"^\d{4}-\d{2}-\d{2} \d{2}:\d{2}:\d{2}\.\d{3} ERROR SplitReportPresenter\.m_objManager_OnScanCompletion\(\): Split process completed$", objLines[0]);
+            Assert.Contains(objLines, l => l.Contains("ERROR SplitReportPresenter.m_objManager_OnScanCompletion(): System.IO.DirectoryNotFoundException"));
         }
     }
 }

@@ -705,17 +705,17 @@ namespace Split_OST.Model
             try
             {
                 // The report row is found by primary key, the folder path, and the column by file
-                // name. A missing row or column throws, and the catch swallows it, so that item is
-                // simply not counted.
+                // name. A missing row or column throws, and the catch logs it, so that item is not
+                // counted.
                 DataRow dr = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderName);
                 int itemCount = (int)dr[p_strFileName];
                 // The pre-increment makes the stored value the new count. For example, 4 becomes
                 // 5.
                 dr[p_strFileName] = ++itemCount;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
-
+                Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "updateItemCountInReportDT", ex);
             }
         }
         /// <summary>

@@ -253,13 +253,13 @@ namespace Split_OST.Model
             try
             {
                 // Rows.Find needs a primary key on the report table; a missing row gives null and
-                // the indexer throws, which the empty catch swallows, so a lost count leaves no
-                // trace.
+                // the indexer throws, which the catch logs.
                 DataRow drow = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderName);
                 drow[p_strFileName] = p_iCount;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "updateItemCountInReportDT", ex);
             }
         }
 

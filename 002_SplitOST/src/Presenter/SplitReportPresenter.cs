@@ -119,12 +119,13 @@ namespace Split_OST.Presenter
                 if (OnScanCompletionFound != null)
                 {
                     // Raised only after both files are written; any exception before this, such as
-                    // a locked file, is swallowed and the screen never gets the completion event.
+                    // a locked file, is logged and the screen never gets the completion event.
                     OnScanCompletionFound(m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath + "\\Report.csv");
                 }
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "m_objManager_OnScanCompletion()", ex);
             }
             
         }
