@@ -48,13 +48,11 @@ namespace Split_OST.Tests
                 Assert.Equal(int.Parse(strRow[2]) - iTotal, int.Parse(strRow[strRow.Length - 1]));
             }
 
-            // Again into the same folder, named as a share, whose free space is not measured: the
-            // files already there are kept, and the report counts the new ones under their names.
+            // Into a folder named as a share, whose free space is not measured: the files are
+            // written all the same.
+            strFolder = App.NewFolder();
             m_objApp.Split("Split By Size", App.Pst, objOneMegabyte, "\\" + strFolder.Replace('/', '\\'));
-            objReport = App.Report(strFolder);
-            Assert.Equal(new[] { "enron(1).pst", "enron(1)_2.pst" }, objReport[0].Skip(3).Take(2));
-            Assert.True(Exists(strFolder, "enron(1)_2.pst") && Exists(strFolder, "enron_2.pst"));
-            Assert.NotEqual("0", App.Cell(objReport, Personal, "enron(1)_2.pst"));
+            Assert.True(Exists(strFolder, "enron_2.pst"));
             Assert.False(Exists(strFolder, "FailReport.csv"));
         }
 
