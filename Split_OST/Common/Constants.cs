@@ -38,7 +38,7 @@ namespace Split_OST.Common
         #endregion
 
         #region Writer XML attributes 
-        internal class RdrWriXMlAttributes
+        internal class ReaderWriterXmlAttributes
         {
             internal static string Name = "Name";
             internal static string Extensions = "Extensions";

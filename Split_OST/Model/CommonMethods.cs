@@ -44,13 +44,13 @@ namespace Split_OST.Model
                             // use, so an element lacking any of them is skipped rather than
                             // throwing.
                             if (objXMLNode != null && objXMLNode.Name.ToLower() == p_strTagName.ToLower() &&
-                                objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.Name] != null &&
-                                objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.Dll] != null &&
-                                objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.ClassName] != null &&
-                                objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.Name].Value.ToLower() == p_ReaderWriterName.ToLower())
+                                objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.Name] != null &&
+                                objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.Dll] != null &&
+                                objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.ClassName] != null &&
+                                objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.Name].Value.ToLower() == p_ReaderWriterName.ToLower())
                             {
-                                p_FactoryClassName = objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.ClassName].Value;
-                                p_DllName = objXMLNode.Attributes[Split_OST.Common.Constants.RdrWriXMlAttributes.Dll].Value;
+                                p_FactoryClassName = objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.ClassName].Value;
+                                p_DllName = objXMLNode.Attributes[Split_OST.Common.Constants.ReaderWriterXmlAttributes.Dll].Value;
                                 break;
                             }
                         }

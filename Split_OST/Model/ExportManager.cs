@@ -67,7 +67,7 @@ namespace Split_OST.Model
         /// Event Invoked If The Filename Changes(New Child File Created Due
         /// To Some Or Other Reason)
         /// </summary>
-        internal event FileNameChanged OnFileNameCHanged;
+        internal event FileNameChanged OnFileNameChanged;
         /// <summary>
         /// Event Invoked If Any Item Is Exported Successfully
         /// </summary>
@@ -450,9 +450,9 @@ namespace Split_OST.Model
                     // Report counts go to the renamed file when the writer has rolled over to a
                     // new file.
                     m_strChangedFileName = getChangedFileName(strPSTFileName);
-                    if (OnFileNameCHanged != null)
+                    if (OnFileNameChanged != null)
                     {
-                        OnFileNameCHanged(m_strChangedFileName);
+                        OnFileNameChanged(m_strChangedFileName);
                         // Counting happens only when someone listens for file name changes, and
                         // only for items the writer accepted.
                         if (abReturn)
@@ -479,9 +479,9 @@ namespace Split_OST.Model
 
                     abReturn = objWriter.AddItem(p_objFolder, objCreateParams);
                     m_strChangedFileName = getChangedFileName(strPSTFileName);
-                    if (OnFileNameCHanged != null)
+                    if (OnFileNameChanged != null)
                     {
-                        OnFileNameCHanged(m_strChangedFileName);
+                        OnFileNameChanged(m_strChangedFileName);
                         if (abReturn)
                         {
                             updateItemCountInReportDT(m_strChangedFileName, p_objFolder.m_folderPath);
@@ -550,9 +550,9 @@ namespace Split_OST.Model
 
                     abReturn = objWriter.AddItem(p_objFolder, objCreateParams);
                     m_strChangedFileName = getChangedFileName(strPSTFileName);
-                    if (OnFileNameCHanged != null)
+                    if (OnFileNameChanged != null)
                     {
-                        OnFileNameCHanged(m_strChangedFileName);
+                        OnFileNameChanged(m_strChangedFileName);
                         if (abReturn)
                         {
                             updateItemCountInReportDT(m_strChangedFileName, p_objFolder.m_folderPath);
@@ -679,9 +679,9 @@ namespace Split_OST.Model
 
                 abReturn = objWriter.AddItem(p_objFolder, objCreateParams);
                 m_strChangedFileName = getChangedFileName(strPSTFileName);
-                if (OnFileNameCHanged != null)
+                if (OnFileNameChanged != null)
                 {
-                    OnFileNameCHanged(m_strChangedFileName);
+                    OnFileNameChanged(m_strChangedFileName);
                     if (abReturn)
                     {
                         updateItemCountInReportDT(m_strChangedFileName, p_objFolder.m_folderPath);
@@ -774,9 +774,9 @@ namespace Split_OST.Model
                 // writer has rolled over to a new file.
                 if (null != m_dicChangedFileNames && m_dicChangedFileNames.Count > 0 && m_dicChangedFileNames.ContainsKey(strPSTFileName))
                     m_strChangedFileName = getChangedFileName(strPSTFileName);
-                if (OnFileNameCHanged != null)
+                if (OnFileNameChanged != null)
                 {
-                    OnFileNameCHanged(m_strChangedFileName);
+                    OnFileNameChanged(m_strChangedFileName);
                     if (abReturn)
                     {
                         updateItemCountInReportDT(m_strChangedFileName, p_objFolder.m_folderPath);
@@ -830,21 +830,21 @@ namespace Split_OST.Model
         /// <returns></returns>
         private string CheckPSTFileExist(string PSTFileName)
         {
-            string strNewOldFIleName = string.Empty;
+            string strNewOldFileName = string.Empty;
             try
             {
-                strNewOldFIleName = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath + "\\" + PSTFileName;
-                strNewOldFIleName = getNewFileSequence(strNewOldFIleName);
+                strNewOldFileName = m_objViewDTO.m_objSelectOstFileInfoDTO.SelectedDestPath + "\\" + PSTFileName;
+                strNewOldFileName = getNewFileSequence(strNewOldFileName);
                 // Only the file name is returned. Callers add the destination folder back
                 // themselves.
-                strNewOldFIleName = System.IO.Path.GetFileName(strNewOldFIleName);
+                strNewOldFileName = System.IO.Path.GetFileName(strNewOldFileName);
 
             }
             catch (Exception objExp)
             {
                 Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "CheckPSTFileExist", objExp);
             }
-            return strNewOldFIleName;
+            return strNewOldFileName;
         }
 
         /// <summary>
@@ -900,11 +900,11 @@ namespace Split_OST.Model
                 CreateParams objCreateParams = new CreateParams();
                 objCreateParams.objGenericMsgItem = p_objItem;
                 abReturn = objWriter.AddItem(p_objFolder, objCreateParams);
-                if (OnFileNameCHanged != null)
+                if (OnFileNameChanged != null)
                 {
                     if (string.IsNullOrEmpty(m_strChangedFileName))
                     {
-                        OnFileNameCHanged(strPSTFileName);
+                        OnFileNameChanged(strPSTFileName);
                         if (abReturn)
                         {
                             updateItemCountInReportDT(strPSTFileName, p_objFolder.m_folderPath);
@@ -912,7 +912,7 @@ namespace Split_OST.Model
                     }
                     else
                     {
-                        OnFileNameCHanged(m_strChangedFileName);
+                        OnFileNameChanged(m_strChangedFileName);
                         if (abReturn)
                         {
                             updateItemCountInReportDT(m_strChangedFileName, p_objFolder.m_folderPath);

@@ -109,7 +109,7 @@ namespace Split_OST.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         private void RegisterExportManagerEvents()
         {
-            m_objExportManager.OnFileNameCHanged += new ExportManager.FileNameChanged(m_objExportManager_OnFileNameCHanged);
+            m_objExportManager.OnFileNameChanged += new ExportManager.FileNameChanged(m_objExportManager_OnFileNameChanged);
 
             m_objExportManager.OnItemFound += new ExportManager.ItemFound(m_objExportManager_OnItemFound);
 
@@ -260,7 +260,7 @@ namespace Split_OST.Model
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]
-        void m_objExportManager_OnFileNameCHanged(string p_StrFileName)
+        void m_objExportManager_OnFileNameChanged(string p_StrFileName)
         {
             try
             {
@@ -271,7 +271,7 @@ namespace Split_OST.Model
             }
             catch (Exception exp)
             {
-                Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogDebug(CLASS_NAME, "m_objExportManager_OnFileNameCHanged", exp);
+                Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogDebug(CLASS_NAME, "m_objExportManager_OnFileNameChanged", exp);
             }
         }
 

@@ -43,20 +43,20 @@ namespace Split_OST.Presenter
         /// </summary>
         internal bool ScanFile(string p_strFilePath)
         {
-            bool blnoPERATIONStatus = false;
+            bool blnOperationStatus = false;
 
             try
             {
                 // The first argument is a fixed source-type label passed to the Manager; the path
                 // goes through unchanged.
-                blnoPERATIONStatus = m_objManager.Scan("Exchange Offline Storage", p_strFilePath);
+                blnOperationStatus = m_objManager.Scan("Exchange Offline Storage", p_strFilePath);
             }
             catch (Exception Ex)
             {
                 Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "ScanFile", Ex);
             }
 
-            return blnoPERATIONStatus; 
+            return blnOperationStatus; 
 
 
         }
