@@ -28,7 +28,7 @@ namespace Split_OST.Tests
             OSTSplitDetailsPresenter objPresenter = new OSTSplitDetailsPresenter();
             objPresenter.ResetManager();
             p_bScanned = objPresenter.ScanFile(p_strSource);
-            return ReadingManager.ReaderManagerInstance.m_dicFolIdNFolObj.Values.Select(f => f.m_folderPath).ToArray();
+            return ReadingManager.ReadingManagerInstance.m_dicFolIdNFolObj.Values.Select(f => f.m_folderPath).ToArray();
         }
 
         [Fact]

@@ -12,7 +12,7 @@ namespace Split_OST.Common
         /// <summary>
         /// This method is used to find the difference count from the actual count.
         /// </summary>
-        internal void sumDiff(DataTable m_objCompareTable)
+        internal void sumDiff(DataTable p_objCompareTable)
         {
             try
             {
@@ -20,22 +20,22 @@ namespace Split_OST.Common
                 int diff = 0;
                 // Adds two columns to the caller's table, so calling this twice on the same table
                 // throws on the duplicate names and the outer catch only logs it.
-                m_objCompareTable.Columns.Add("Total", typeof(int));
-                m_objCompareTable.Columns.Add("Difference", typeof(int));
-                for (int j = 0; j < m_objCompareTable.Rows.Count; j++)
+                p_objCompareTable.Columns.Add("Total", typeof(int));
+                p_objCompareTable.Columns.Add("Difference", typeof(int));
+                for (int j = 0; j < p_objCompareTable.Rows.Count; j++)
                 {
                     sum = 0;
 
                     // Sums the columns after the first three (path, name, processed count) and
                     // before the two just added; e.g. with 7 columns only indexes 3 and 4 are
                     // summed.
-                    for (int i = 3; i < m_objCompareTable.Columns.Count - 2; i++)
+                    for (int i = 3; i < p_objCompareTable.Columns.Count - 2; i++)
                     {
                         try
                         {
                             // A DBNull or non-int cell throws on the cast and is skipped, so it
                             // counts as zero in the total.
-                            sum += (int)m_objCompareTable.Rows[j][i];
+                            sum += (int)p_objCompareTable.Rows[j][i];
                         }
                         catch (Exception)
                         {
@@ -43,11 +43,11 @@ namespace Split_OST.Common
 
                         }
                     }
-                    m_objCompareTable.Rows[j][m_objCompareTable.Columns.Count - 2] = sum;
+                    p_objCompareTable.Rows[j][p_objCompareTable.Columns.Count - 2] = sum;
                     // Difference is the processed count in column 2 minus the summed columns; e.g.
                     // 120 processed and 118 summed gives 2.
-                    diff = (int)m_objCompareTable.Rows[j][2] - sum;
-                    m_objCompareTable.Rows[j][m_objCompareTable.Columns.Count - 1] = diff;
+                    diff = (int)p_objCompareTable.Rows[j][2] - sum;
+                    p_objCompareTable.Rows[j][p_objCompareTable.Columns.Count - 1] = diff;
                 }
             }
             catch (Exception objEx)

@@ -89,7 +89,7 @@ namespace Split_OST.Common
         /// <summary>
         /// Built the same way as WriterXmlFilePath, from the folder holding the running assembly.
         /// </summary>
-        internal static string READER_DLLXML_FILENAME = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\Reader.xml";
+        internal static string ReaderXmlFilePath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + @"\XML\Reader.xml";
         #endregion
     }
 

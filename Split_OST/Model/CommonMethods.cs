@@ -109,7 +109,7 @@ namespace Split_OST.Model
         /// <param name="p_objParams">The supplied parameters</param>
         private static object LoadDllFromPathUsingReflection(string p_strDLLFullPathToLoad, object[] p_objParams)
         {
-            Assembly objReader = null;
+            Assembly objAssembly = null;
             string strdllFactoryClassName = string.Empty;
             object objDLLObject = null;
             try
@@ -121,9 +121,9 @@ namespace Split_OST.Model
 
                 // LoadFrom locks the file and keeps the assembly loaded for the life of the
                 // process.
-                objReader = Assembly.LoadFrom(p_strDLLFullPathToLoad);
-                Type[] objType = objReader.GetTypes();
-                foreach (Type type in objType)
+                objAssembly = Assembly.LoadFrom(p_strDLLFullPathToLoad);
+                Type[] objTypes = objAssembly.GetTypes();
+                foreach (Type type in objTypes)
                 {
                     if (!type.IsInterface && type.IsClass)
                     {

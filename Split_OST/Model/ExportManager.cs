@@ -699,15 +699,15 @@ namespace Split_OST.Model
         /// used for items count update in report Data table.
         /// </summary>
         /// <param name="p_strFileName"></param>
-        /// <param name="p_strFolderName"></param>
-        void updateItemCountInReportDT(string p_strFileName, string p_strFolderName)
+        /// <param name="p_strFolderPath"></param>
+        void updateItemCountInReportDT(string p_strFileName, string p_strFolderPath)
         {
             try
             {
                 // The report row is found by primary key, the folder path, and the column by file
                 // name. A missing row or column throws, and the catch logs it, so that item is not
                 // counted.
-                DataRow dr = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderName);
+                DataRow dr = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderPath);
                 int itemCount = (int)dr[p_strFileName];
                 // The pre-increment makes the stored value the new count. For example, 4 becomes
                 // 5.
@@ -937,7 +937,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddMailItem(Folder p_objFolder, Mail p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -949,15 +949,15 @@ namespace Split_OST.Model
                     case "Split By Date":
                         // Mail is placed by received time. Other item kinds pass their own date to
                         // the same split logic.
-                        p_objItemDateTime = p_objItem.ReceivedDateTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedDateTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedDateTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedDateTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 // Any false result is written to the failure report with the folder and subject.
@@ -981,7 +981,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddTaskItem(Folder p_objFolder, TaskItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -992,15 +992,15 @@ namespace Split_OST.Model
                         break;
                     case "Split By Date":
                         // Tasks are placed by start date rather than received time.
-                        p_objItemDateTime = p_objItem.StartDate;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.StartDate;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.StartDate;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.StartDate;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)
@@ -1022,7 +1022,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddNoteItem(Folder p_objFolder, NoteItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -1032,15 +1032,15 @@ namespace Split_OST.Model
                         bRetVal = SplitBySize(p_objFolder, p_objItem);
                         break;
                     case "Split By Date":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)
@@ -1062,7 +1062,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddJournalItem(Folder p_objFolder, JournalItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
 
             try
@@ -1073,15 +1073,15 @@ namespace Split_OST.Model
                         bRetVal = SplitBySize(p_objFolder, p_objItem);
                         break;
                     case "Split By Date":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)
@@ -1103,7 +1103,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddDistListItem(Folder p_objFolder, DistListItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -1113,15 +1113,15 @@ namespace Split_OST.Model
                         bRetVal = SplitBySize(p_objFolder, p_objItem);
                         break;
                     case "Split By Date":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)
@@ -1143,7 +1143,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddContactItem(Folder p_objFolder, ContactItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -1153,15 +1153,15 @@ namespace Split_OST.Model
                         bRetVal = SplitBySize(p_objFolder, p_objItem);
                         break;
                     case "Split By Date":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)
@@ -1183,7 +1183,7 @@ namespace Split_OST.Model
         /// <returns>bool</returns>
         internal bool AddCalenderItem(Folder p_objFolder, AppointmentItem p_objItem)
         {
-            DateTime p_objItemDateTime = DateTime.MinValue;
+            DateTime objItemDateTime = DateTime.MinValue;
             bool bRetVal = false;
             try
             {
@@ -1193,15 +1193,15 @@ namespace Split_OST.Model
                         bRetVal = SplitBySize(p_objFolder, p_objItem);
                         break;
                     case "Split By Date":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByDate(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByDate(p_objFolder, p_objItem, objItemDateTime);
                         break;
                     case "Split By Folder":
                         bRetVal = SplitByFolder(p_objFolder, p_objItem);
                         break;
                     case "Split By Year":
-                        p_objItemDateTime = p_objItem.ReceivedTime;
-                        bRetVal = SplitByYear(p_objFolder, p_objItem, p_objItemDateTime);
+                        objItemDateTime = p_objItem.ReceivedTime;
+                        bRetVal = SplitByYear(p_objFolder, p_objItem, objItemDateTime);
                         break;
                 }
                 if (!bRetVal)

@@ -29,7 +29,7 @@ namespace Split_OST.Model
 
         private ViewDTO m_objViewDTO;
         
-        private double m_iPercVal;
+        private double m_dblPercVal;
 
         private bool m_IsStopScan = false;
 
@@ -56,7 +56,7 @@ namespace Split_OST.Model
         [MethodImpl(MethodImplOptions.NoInlining)]
         private Manager()
         {
-            m_objReadingManager = ReadingManager.ReaderManagerInstance;
+            m_objReadingManager = ReadingManager.ReadingManagerInstance;
 
             m_objExportManager = ExportManager.ExportManagerInstance;
 
@@ -150,7 +150,7 @@ namespace Split_OST.Model
                 // Each folder is worth the same share of the bar, whatever its item count. With 4
                 // folders every completion reports 25.0. With an empty dictionary this is 100.0 /
                 // 0, which gives double infinity and throws nothing.
-                m_iPercVal = (100.0 / m_objReadingManager.m_dicFolIdNFolObj.Count);
+                m_dblPercVal = (100.0 / m_objReadingManager.m_dicFolIdNFolObj.Count);
 
                 // This serialises Split calls that share the reader's dictionaries. Events raised
                 // during GetFolderItems run inside the lock on the same thread.
@@ -172,20 +172,20 @@ namespace Split_OST.Model
 
                         if (m_objReadingManager.m_dicFolIdNFolObj.ContainsKey(strFolderItemIndex))
                         {
-                            Folder prFolItem = m_objReadingManager.m_dicFolIdNFolObj[strFolderItemIndex];
+                            Folder objFolder = m_objReadingManager.m_dicFolIdNFolObj[strFolderItemIndex];
 
-                            Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "Split()", "Folder Started =>" + prFolItem.m_folderPath);
+                            Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "Split()", "Folder Started =>" + objFolder.m_folderPath);
 
-                            m_objViewDTO.m_objReportDT.Rows.Add(new object[] { prFolItem.m_folderPath });
+                            m_objViewDTO.m_objReportDT.Rows.Add(new object[] { objFolder.m_folderPath });
 
                             if (OnFolderNameChanged != null)
                             {
-                                OnFolderNameChanged(prFolItem.m_strFolderName);
+                                OnFolderNameChanged(objFolder.m_strFolderName);
                             }
                             // Items from this folder come back through
                             // m_objReadingManager_OnItemFound. They are routed by
                             // m_objViewDTO.CurrentFolder, which this method never sets here.
-                            m_objReadingManager.GetFolderItems(objFolderID, prFolItem);
+                            m_objReadingManager.GetFolderItems(objFolderID, objFolder);
                         }
 
                         
@@ -218,7 +218,7 @@ namespace Split_OST.Model
             // before Scan, because stale folder dictionaries in the reader would otherwise be
             // reused.
             m_IsStopScan = false;
-            m_iPercVal = 0.0;
+            m_dblPercVal = 0.0;
             m_objReadingManager.Reset();
             m_objExportManager.Reset();
 
@@ -247,7 +247,7 @@ namespace Split_OST.Model
             // This ignores the per-folder completion object and always reports the fixed
             // per-folder share. Listeners are expected to add these values up.
             if (OnFolderCompletionFound != null)
-                OnFolderCompletionFound(m_iPercVal);
+                OnFolderCompletionFound(m_dblPercVal);
 
         }
 

@@ -29,7 +29,7 @@ namespace Split_OST.Model
         #endregion
 
         #region Constructor
-        static readonly ReadingManager objReaderManager = new ReadingManager();        
+        static readonly ReadingManager objReadingManager = new ReadingManager();        
         private ReadingManager()
         {
             m_objViewDTO = ViewDTO.ViewDTOInstance;
@@ -37,11 +37,11 @@ namespace Split_OST.Model
         #endregion
 
         #region Properties
-        public static ReadingManager ReaderManagerInstance
+        public static ReadingManager ReadingManagerInstance
         {
             get
             {
-                return objReaderManager;
+                return objReadingManager;
             }
         }
 
@@ -165,10 +165,10 @@ namespace Split_OST.Model
         {
             string FUNCTION_NAME = "InitializeReaderObject";
 
-            string m_strClassName = string.Empty;
-            string m_strDLLName = string.Empty;
+            string strClassName = string.Empty;
+            string strDLLName = string.Empty;
 
-            string m_dllnameNPath = null;
+            string strDllPath = null;
             IReader2 objReader = null;
             CreateParam objCreateParam = null;
 
@@ -202,7 +202,7 @@ namespace Split_OST.Model
                 }
                 #endregion
 
-                string m_ReaderFilename = Constants.READER_DLLXML_FILENAME;
+                string strReaderXmlFilePath = Constants.ReaderXmlFilePath;
 
                 objItemType.bChkAll = true;
 
@@ -214,12 +214,12 @@ namespace Split_OST.Model
 
                 // The reader's class and assembly names come from the XML file keyed by the reader
                 // name; the assembly must sit next to the running executable.
-                CommonMethods.GetClassNameFromXMLFile(p_strReaderName, m_ReaderFilename, Constants.ReaderXMLTagName, out m_strClassName, out m_strDLLName);
+                CommonMethods.GetClassNameFromXMLFile(p_strReaderName, strReaderXmlFilePath, Constants.ReaderXMLTagName, out strClassName, out strDLLName);
 
-                m_dllnameNPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + m_strDLLName;
+                strDllPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + strDLLName;
 
-                Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "DLL To LOAD = " + m_dllnameNPath);
-                objReader = ((IReader2)objRdrMgr.GetReader(m_dllnameNPath, m_strClassName, objSendingParams));
+                Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "DLL To LOAD = " + strDllPath);
+                objReader = ((IReader2)objRdrMgr.GetReader(strDllPath, strClassName, objSendingParams));
                 // Events are hooked up before the null check, so a null reader throws here and
                 // lands in the catch; m_objReader then keeps its previous value, which after Reset
                 // is null.
@@ -227,7 +227,7 @@ namespace Split_OST.Model
 
                 if (objReader == null)
                 {
-                    Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "Writer Object Unable To Initialsise...\n" + m_dllnameNPath);
+                    Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "Writer Object Unable To Initialsise...\n" + strDllPath);
                 }
                 else
                 {
@@ -247,15 +247,15 @@ namespace Split_OST.Model
         /// <summary>
         /// Update Item Count
         /// </summary>
-        /// <param name="p_iCount">Count of Items</param>
-        private void updateItemCountInReportDT(string p_strFileName, string p_strFolderName, object p_iCount)
+        /// <param name="p_objValue">Count of Items, or the folder name</param>
+        private void updateItemCountInReportDT(string p_strColumnName, string p_strFolderPath, object p_objValue)
         {
             try
             {
                 // Rows.Find needs a primary key on the report table; a missing row gives null and
                 // the indexer throws, which the catch logs.
-                DataRow drow = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderName);
-                drow[p_strFileName] = p_iCount;
+                DataRow drow = m_objViewDTO.m_objReportDT.Rows.Find(p_strFolderPath);
+                drow[p_strColumnName] = p_objValue;
             }
             catch (Exception ex)
             {

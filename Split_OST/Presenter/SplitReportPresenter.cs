@@ -48,7 +48,7 @@ namespace Split_OST.Presenter
         public delegate void SplitFileNameChanged(String p_strFileName);
         public delegate void CurrentFolderName(String p_strFolderName);
         internal delegate void ItemFound(ItemInfo p_ItemObj);
-        internal delegate void FolderCompletionFound(double p_iPercVal);
+        internal delegate void FolderCompletionFound(double p_dblPercVal);
         internal delegate void ScanCompletionFound(string p_strCSVPath);
 
         #endregion Delegates
@@ -133,11 +133,11 @@ namespace Split_OST.Presenter
         /// <summary>
         /// Forwards the value unchanged; this class does not check its range.
         /// </summary>
-        void m_objManager_OnFolderCompletionFound(double p_iPercVal)
+        void m_objManager_OnFolderCompletionFound(double p_dblPercVal)
         {
             if (OnFolderCompletionFound != null)
             {
-                OnFolderCompletionFound(p_iPercVal);
+                OnFolderCompletionFound(p_dblPercVal);
             }
         }
 
