@@ -110,7 +110,6 @@ namespace Split_OST.Model
         private static object LoadDllFromPathUsingReflection(string p_strDLLFullPathToLoad, object[] p_objParams)
         {
             Assembly objAssembly = null;
-            string strdllFactoryClassName = string.Empty;
             object objDLLObject = null;
             try
             {
@@ -156,15 +155,12 @@ namespace Split_OST.Model
             Type[] objtype = null;
             MethodInfo objMethodInfo = null;
             ConstructorInfo objConstructorInfo = null;
-            Type objParamType = null;
             object objInvokeResult = null;
             object objInvokedInstance = null;
             int i = 0;
 
             try
             {
-                objParamType = p_Type;
-
                 //pass the type of the objects to return null if ambiguity found for the name of the method
                 objtype = new Type[p_ParameterForMethod.GetUpperBound(0) + 1];
                 foreach (object obj in p_ParameterForMethod)
@@ -182,10 +178,10 @@ namespace Split_OST.Model
                         Common.Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "process", exp);
                     }
                 }
-                objMethodInfo = objParamType.GetMethod(p_MethodName, objtype);
+                objMethodInfo = p_Type.GetMethod(p_MethodName, objtype);
                 // Needs a public parameterless constructor; without one objConstructorInfo is
                 // null, Invoke throws, and the catch logs it and returns null.
-                objConstructorInfo = objParamType.GetConstructor(Type.EmptyTypes);
+                objConstructorInfo = p_Type.GetConstructor(Type.EmptyTypes);
                 objInvokedInstance = objConstructorInfo.Invoke(null);
                 objInvokeResult = objMethodInfo.Invoke(objInvokedInstance, p_ParameterForMethod);
             }
@@ -198,7 +194,6 @@ namespace Split_OST.Model
                 objMethodInfo = null;
                 objConstructorInfo = null;
                 objInvokedInstance = null;
-                objParamType = null;
                 objtype = null;
             }
             return objInvokeResult;

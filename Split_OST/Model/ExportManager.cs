@@ -798,7 +798,7 @@ namespace Split_OST.Model
         {
             int j = 1;
             string rootPath = System.IO.Path.GetDirectoryName(f_strSrcFilepath);
-            string NewFileName = f_strSrcFilepath; ;
+            string NewFileName = f_strSrcFilepath;
             string fileName = System.IO.Path.GetFileName(f_strSrcFilepath);
             string fileExtn = System.IO.Path.GetExtension(f_strSrcFilepath);
             try

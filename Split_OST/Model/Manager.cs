@@ -150,7 +150,7 @@ namespace Split_OST.Model
                 // Each folder is worth the same share of the bar, whatever its item count. With 4
                 // folders every completion reports 25.0. With an empty dictionary this is 100.0 /
                 // 0, which gives double infinity and throws nothing.
-                m_dblPercVal = (100.0 / m_objReadingManager.m_dicFolIdNFolObj.Count);
+                m_dblPercVal = 100.0 / m_objReadingManager.m_dicFolIdNFolObj.Count;
 
                 // This serialises Split calls that share the reader's dictionaries. Events raised
                 // during GetFolderItems run inside the lock on the same thread.

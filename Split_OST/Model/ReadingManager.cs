@@ -172,8 +172,6 @@ namespace Split_OST.Model
             IReader2 objReader = null;
             CreateParam objCreateParam = null;
 
-            CheckItemType objItemType = new CheckItemType();
-
             ReaderManager objRdrMgr = new ReaderManager();
 
             try
@@ -202,10 +200,6 @@ namespace Split_OST.Model
                 }
                 #endregion
 
-                string strReaderXmlFilePath = Constants.ReaderXmlFilePath;
-
-                objItemType.bChkAll = true;
-
                 string selectedSourceType = @"{01B5D572-D8B6-4ae0-95A2-01AA812F54B4}";
 
                 // The reader is created through reflection with these two constructor arguments,
@@ -214,12 +208,12 @@ namespace Split_OST.Model
 
                 // The reader's class and assembly names come from the XML file keyed by the reader
                 // name; the assembly must sit next to the running executable.
-                CommonMethods.GetClassNameFromXMLFile(p_strReaderName, strReaderXmlFilePath, Constants.ReaderXMLTagName, out strClassName, out strDLLName);
+                CommonMethods.GetClassNameFromXMLFile(p_strReaderName, Constants.ReaderXmlFilePath, Constants.ReaderXMLTagName, out strClassName, out strDLLName);
 
                 strDllPath = Path.GetDirectoryName(Assembly.GetExecutingAssembly().Location) + "\\" + strDLLName;
 
                 Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "DLL To LOAD = " + strDllPath);
-                objReader = ((IReader2)objRdrMgr.GetReader(strDllPath, strClassName, objSendingParams));
+                objReader = (IReader2)objRdrMgr.GetReader(strDllPath, strClassName, objSendingParams);
                 // Events are hooked up before the null check, so a null reader throws here and
                 // lands in the catch; m_objReader then keeps its previous value, which after Reset
                 // is null.

@@ -121,7 +121,7 @@ namespace Split_OST.Presenter
                  bool blIs64BitProcess = IntPtr.Size == 8;
                  if (!blIs64BitProcess)
                  {
-                     return strOutVersion = "x86";
+                     return "x86";
                  }
 
                  string registryPath = @"SOFTWARE\Microsoft\Office\11.0\Outlook";
