@@ -52,7 +52,7 @@ namespace Split_OST.Common
             }
             catch (Exception objEx)
             {
-                Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogDebug(DateTime.Now.ToString() + "SplitStatus    ->  sumDiff ->  " + objEx.StackTrace + Environment.NewLine + objEx.Message);
+                Split_OST.Common.Logs.Instance.m_ExceptionLogger.LogDebug(DateTime.Now.ToString() + "CSVReport    ->  sumDiff ->  " + objEx.StackTrace + Environment.NewLine + objEx.Message);
             }
         }
 

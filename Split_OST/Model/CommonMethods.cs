@@ -59,7 +59,7 @@ namespace Split_OST.Model
             }
             catch (Exception ex)
             {
-                Common.Logs.Instance.m_ExceptionLogger.LogError("GetClassNameFromXMLFile", "GetClassNameFromWriterXMLFile", ex);
+                Common.Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, "GetClassNameFromXMLFile", ex);
             }
             finally
             {

@@ -634,7 +634,7 @@ namespace Split_OST.Model
             {
                 // On a registry error the limit stays 0 and is still returned, so the user size is
                 // not applied either.
-                Logs.Instance.m_ExceptionLogger.LogDebug(" SysMainFormPresenter class - GetOutlookBitFormat() : " + ex.Message);
+                Logs.Instance.m_ExceptionLogger.LogDebug(" ExportManager class - GetOutlookSizeLimit() : " + ex.Message);
             }
             return returnValue;
         }

@@ -240,7 +240,7 @@ namespace Split_OST.Presenter
         }
         /// <summary>
         /// Same fetch as GetRequestedViewObject without raising OnUpdateUI, for callers that embed
-        /// the view themselves. A failure logs under the other method's name.
+        /// the view themselves.
         /// </summary>
         internal IView.IView GetViewObjects(ViewNames p_specificView)
         {
@@ -251,7 +251,7 @@ namespace Split_OST.Presenter
             }
             catch (System.Exception ex)
             {
-                Logs.Instance.m_ExceptionLogger.LogError(Class_Name, "GetRequestedViewObject", ex);
+                Logs.Instance.m_ExceptionLogger.LogError(Class_Name, "GetViewObjects", ex);
             }
             
             return obj;
