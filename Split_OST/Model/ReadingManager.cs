@@ -214,9 +214,9 @@ namespace Split_OST.Model
 
                 Logs.Instance.m_ExceptionLogger.LogError(CLASS_NAME, FUNCTION_NAME, "DLL To LOAD = " + strDllPath);
                 objReader = (IReader2)objRdrMgr.GetReader(strDllPath, strClassName, objSendingParams);
-                // Events are hooked up before the null check, so a null reader throws here and
-                // lands in the catch; m_objReader then keeps its previous value, which after Reset
-                // is null.
+                // Events are hooked up before the null check; for a null reader RegisterReaderEvents
+                // swallows the failure, and m_objReader then keeps its previous value, which after
+                // Reset is null.
                 RegisterReaderEvents(objReader);
 
                 if (objReader == null)
