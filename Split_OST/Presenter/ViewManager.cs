@@ -120,7 +120,7 @@ namespace Split_OST.Presenter
         /// Returns the cached view if present, otherwise creates it, caches it and returns it. A
         /// name with no case below falls through and returns null.
         /// </summary>
-        private IView.IView createandRegister(ViewNames p_ViewName)
+        private IView.IView createAndRegister(ViewNames p_ViewName)
         {
             // The lookup runs before the try, so the refresh it does on a cached view happens
             // every time a cached view is requested, not only on first creation.
@@ -172,7 +172,7 @@ namespace Split_OST.Presenter
             }
             catch (System.Exception ex)
             {
-                Logs.Instance.m_ExceptionLogger.LogError(Class_Name, "createandRegister", ex);
+                Logs.Instance.m_ExceptionLogger.LogError(Class_Name, "createAndRegister", ex);
             }
             return obj;
         }
@@ -224,7 +224,7 @@ namespace Split_OST.Presenter
         public void GetRequestedViewObject(ViewNames p_specificView)
         {
 
-            IView.IView obj = createandRegister(p_specificView);
+            IView.IView obj = createAndRegister(p_specificView);
 
             try
             {
@@ -247,7 +247,7 @@ namespace Split_OST.Presenter
             IView.IView obj = null;
             try
             {
-                obj = createandRegister(p_specificView);
+                obj = createAndRegister(p_specificView);
             }
             catch (System.Exception ex)
             {
